@@ -50,9 +50,7 @@ public class EnemyManager : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
-        // Exact 100 rather than maxHealth means the bar appears on the first hit only when
-        // starting health is 100.
-        if(health == 100)
+        if(health == maxHealth)
         {
             healthBar.gameObject.SetActive(true);
         }
