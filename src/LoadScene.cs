@@ -13,11 +13,13 @@ public class LoadScene : MonoBehaviour
 
     public void loadMenu()
     {
+        Time.timeScale = 1f;
         SceneManager.LoadScene("Menu");
     }
 
     public void loadIntro()
     {
+        Time.timeScale = 1f;
         SceneManager.LoadScene("Intro");
     }
 

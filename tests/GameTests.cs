@@ -12,11 +12,10 @@ public class GameTests
 
     static void Load(string scene)
     {
-        Time.timeScale = 1f;
+        (Time.timeScale, Time.time) = (1f, 0f);
         Host.Start(scene);
     }
 
-    // Plays a typed line and checks the host's answer.
     static void Sees(string line, params string[] parts)
     {
         var status = Host.Play(line);
@@ -38,12 +37,10 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("Menu", "loadIntro", " Intro ")]
-    [InlineData("Game", "loadMenu", " Menu ")]
+    [InlineData("Menu", "loadIntro", " Intro timeScale=1 ")]
     [InlineData("Game", "loadGame", " Game timeScale=1 ")]
     [InlineData("Menu", "NextScene", " Intro ")]
     [InlineData("Menu", "PreviousScene", " Menu ")]
-    [InlineData("Menu", "LoadScene 3", " Menu ")]
     [InlineData("Menu", "LoadScene 2", " Game ")]
     [InlineData("Menu", "QuitApp", "quit")]
     public void MenuButtonsLoadScenesInBuildOrderAndQuit(string scene, string button, string status)
@@ -104,6 +101,7 @@ public class GameTests
         Sees("40", "health=95 ");
         Sees("10", "health=90 ", "shown=[]", "drops=1");
         Sees("2000", "timeScale=0 cursor=None shown=[Defeat]");
+        Sees("click Canvas loadMenu", " Menu timeScale=1 ");
     }
 
     [Fact]

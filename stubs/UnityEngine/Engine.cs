@@ -313,7 +313,6 @@ public static class PlayerLoop
     public static void Step(params string[] inputs)
     {
         (Input.before, Input.held) = (Input.held, inputs.Select(i => i.Split('=')).ToDictionary(p => p[0], p => p.Length > 1 ? float.Parse(p[1]) : 1));
-        Time.time += Time.deltaTime;
         // First, so that a coroutine started in this frame goes on in the next.
         foreach (var r in Routine.all.ToList().Where(r => r.Ready && !r.Advance()))
             Routine.all.Remove(r);
@@ -330,6 +329,7 @@ public static class PlayerLoop
         GameObject.all.RemoveAll(g => g.Gone);
         SceneManagement.SceneManager.Apply();
         Routine.all.RemoveAll(r => !GameObject.all.Contains(r.owner.gameObject));
+        Time.time += Time.deltaTime;
     }
 
     // Colliders that begin to overlap tell their behaviours.
