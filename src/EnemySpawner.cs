@@ -12,6 +12,6 @@ public class EnemySpawner : MonoBehaviour
 
     private void Spawner()
     {
-        Instantiate(toSpawn, transform.transform.position, transform.transform.rotation).SetActive(true);
+        Instantiate(toSpawn, transform.position, transform.rotation).SetActive(true);
     }
 }
