@@ -54,8 +54,7 @@ public class PlayerManager : MonoBehaviour
             Vector3 velocity = x * transform.right + z * transform.forward;
             // Vertical velocity is kept from the Rigidbody so gravity and falling are not
             // overwritten by walking input.
-            Vector3 ve = new Vector3(velocity.x, rb.velocity.y, velocity.z);
-            rb.velocity = ve;
+            rb.velocity = new Vector3(velocity.x, rb.velocity.y, velocity.z);
         }
         else
         {
